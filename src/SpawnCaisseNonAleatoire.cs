@@ -145,8 +145,8 @@ public class SpawnCaisseNonAleatoire : MonoBehaviour {
 
 
 			// Coming back from night, exposure is raised to 0.6 first; temperature is only damped
-			// back to 0 once exposure is above 0.6.
-			if (ppSettings.basic.postExposure <= 0.6f) {
+			// back to 0 once exposure is back at 0.6.
+			if (ppSettings.basic.postExposure < 0.6f) {
 				PostProcessingBehaviour ppBehaviout2 = Camera.main.GetComponent<PostProcessingBehaviour>();
 				var ppSettings2 = ppBehaviout2.profile.colorGrading.settings; 
 				float velocity2 = 2f;

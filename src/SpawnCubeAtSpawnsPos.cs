@@ -121,9 +121,9 @@ public class SpawnCubeAtSpawnsPos : MonoBehaviour
         {
             var ppSettings = Camera.main.GetComponent<PostProcessingBehaviour>().profile.colorGrading.settings;
 
-            // Exposure is brought back first; temperature only eases back once exposure is above
+            // Exposure is brought back first; temperature only eases back once exposure is back at
             // 0.6.
-            if (ppSettings.basic.postExposure <= 0.6f)
+            if (ppSettings.basic.postExposure < 0.6f)
             {
                 PostProcessingBehaviour PPB = Camera.main.GetComponent<PostProcessingBehaviour>();
                 var ppSett = PPB.profile.colorGrading.settings;

@@ -28,7 +28,7 @@ public class pauseMenu : MonoBehaviour {
 		RuntimeManager.GetVCA("vca:/SoundEffect").getVolume (out volume);
 		sliderSound.value = volume;
 
-		RuntimeManager.GetVCA("vca:/MasterBus").getVolume (out volumeMusic);
+		RuntimeManager.GetVCA("vca:/Music").getVolume (out volumeMusic);
 		Music.value = volumeMusic;
 
 

@@ -56,7 +56,7 @@ public class soucoupe : MonoBehaviour
     public void OnTriggerEnter(Collider col)
     {
             // Only untagged objects touched by the trigger are destroyed.
-            if (col.gameObject.tag == string.Empty)
+            if (col.gameObject.tag == "Untagged")
             {
                 Destroy(col.gameObject);
             }
