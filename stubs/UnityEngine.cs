@@ -14,7 +14,10 @@ namespace UnityEngine
     public class Object
     {
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)(Object)(original as GameObject).Copy((original as GameObject).name + "(Clone)", position, rotation);
+        {
+            var gameObject = original as GameObject;
+            return (T)(Object)gameObject.Copy(gameObject.name + "(Clone)", position, rotation);
+        }
 
         public static void Destroy(Object obj) => Engine.Remove(obj as GameObject);
     }
@@ -358,6 +361,7 @@ namespace UnityEngine
         internal static void Remove(GameObject gameObject)
         {
             objects.Remove(gameObject);
+            gameObject.transform.parent = null;
             foreach (Transform child in gameObject.transform)
                 Remove(child.gameObject);
         }
@@ -431,10 +435,11 @@ namespace UnityEngine.AI
 
         internal void Move(float deltaTime)
         {
+            if (!hasDestination || isStopped)
+                return;
             var way = destination - transform.position;
             float step = speed * deltaTime;
-            if (hasDestination && !isStopped)
-                transform.position = way.magnitude <= step ? destination : transform.position + way * (step / way.magnitude);
+            transform.position = way.magnitude <= step ? destination : transform.position + way * (step / way.magnitude);
         }
     }
 
