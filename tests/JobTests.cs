@@ -182,9 +182,9 @@ public class JobTests
         Assert.NotEqual(second, agent.destination);
         foreach (var point in new[] { first, second, agent.destination })
             Assert.True(Math.Abs(point.x) <= 10 && Math.Abs(point.z) <= 10 && point.y == 0);
-        var detector = Find("Detector").transform.position;
-        Assert.Equal(saucer.transform.position.x, detector.x, 0.1f);
-        Assert.Equal(saucer.transform.position.z, detector.z, 0.1f);
+        saucer.transform.position = new Vector3(4, 1, 4);
+        Program.Run("frames 1");
+        Assert.Equal(new Vector3(4, 3, 4), Find("Detector").transform.position);
     }
 
     [Fact]
