@@ -156,10 +156,11 @@ public static class Program
                 var script = Script(word[1]);
                 if (script == null)
                     return $"no script of this scene has {word[1]}\n";
+                var field = script.GetType().GetField(word[1]);
                 if (word[0] == "call")
                     script.GetType().GetMethod(word[1]).Invoke(script, word.Skip(2).Select(n => prefabs.GetValueOrDefault(n) ?? Find(n)).ToArray());
                 else
-                    script.GetType().GetField(word[1]).SetValue(script, Convert.ChangeType(word[2], script.GetType().GetField(word[1]).FieldType));
+                    field.SetValue(script, Convert.ChangeType(word[2], field.FieldType));
                 return "";
             case "destroy":
                 var found = Find(word[1]);

@@ -23,6 +23,11 @@ public class JobTests
     {
         Engine.quit = false;
         Engine.Load(scene);
+        Run(commands);
+    }
+
+    static void Run(params string[] commands)
+    {
         foreach (var command in commands)
             Program.Run(command);
     }
@@ -31,6 +36,9 @@ public class JobTests
 
     static int CountAt(string name, string spawn)
         => Engine.objects.Count(g => g.name == name && g.transform.position == Find(spawn).transform.position);
+
+    static GameObject[] CratesAt(string spawn)
+        => Engine.objects.Where(g => g.name.StartsWith("Crate") && g.name.EndsWith("(Clone)") && g.transform.position == Find(spawn).transform.position).ToArray();
 
     static (float, float) Grading()
     {
@@ -60,7 +68,7 @@ public class JobTests
         {
             Open("Game", "destroy Soucoupe", "frames 1");
             for (int i = 0; i < 3; i++)
-                picked.Add(Engine.objects.Single(g => g.name.StartsWith("Crate") && g.transform.position == Find("CrateSpawn" + i).transform.position && g != Find("CrateSpawn" + i)).name);
+                picked.Add(CratesAt("CrateSpawn" + i).Single().name);
         }
         Assert.Equal(new[] { "CrateChaos(Clone)", "CratePeace(Clone)" }, picked.OrderBy(n => n));
     }
@@ -73,7 +81,7 @@ public class JobTests
     {
         Open(scene, "frames 1");
         int before = CountAt(prefab + "(Clone)", spawn);
-        Program.Run($"call {method} {prefab} {spawn}");
+        Run($"call {method} {prefab} {spawn}");
         Assert.Equal(before + 1, CountAt(prefab + "(Clone)", spawn));
     }
 
@@ -83,12 +91,9 @@ public class JobTests
         Open(scene, "frames 2");
         var gauge = Find("CounterDeath").GetComponent<Image>();
         Assert.Equal(0.5f, gauge.fillAmount);
-        Program.Run("destroy GonzRouge(Clone)");
-        Program.Run("set DeathBlueCounter 3");
-        Program.Run("set DeathRedCounter 2");
-        Program.Run("frames 1");
+        Run("destroy GonzRouge(Clone)", "set DeathBlueCounter 3", "set DeathRedCounter 2", "frames 1");
         Assert.Equal(0.5f, gauge.fillAmount);
-        Program.Run("frames 1");
+        Run("frames 1");
         Assert.Equal(1 / 3f, gauge.fillAmount, 5);
         Assert.Equal("BlueGonz Dead : 2", Find("BlueDeath").GetComponent<Text>().text);
         Assert.Equal("1 : RedGonz Dead", Find("RedDeath").GetComponent<Text>().text);
@@ -99,8 +104,7 @@ public class JobTests
     {
         Open(scene, "set fadeforNight true", "frames 900");
         Assert.Equal((-0.6f, -60f), Grading());
-        Program.Run("set fadeforNight false");
-        Program.Run("frames 500");
+        Run("set fadeforNight false", "frames 500");
         Assert.Equal((0.6f, 0f), Grading());
     }
 
@@ -117,23 +121,17 @@ public class JobTests
         Open("NonAleatoire", "frames 1");
         var menu = Find("PauseMenu");
         Assert.False(menu.activeSelf);
-        Program.Run("key Escape");
-        Program.Run("frames 1");
+        Run("key Escape", "frames 1");
         Assert.True(menu.activeSelf);
-        Program.Run("key Escape");
-        Program.Run("frames 1");
+        Run("key Escape", "frames 1");
         Assert.False(menu.activeSelf);
-        Program.Run("key Escape");
-        Program.Run("frames 1");
-        Program.Run("call resume");
+        Run("key Escape", "frames 1", "call resume");
         Assert.False(menu.activeSelf);
-        Program.Run("call restart");
-        Program.Run("frames 1");
+        Run("call restart", "frames 1");
         Assert.Equal("Game", Engine.scene);
-        Program.Run("call Quit");
+        Run("call Quit");
         Assert.True(Engine.quit);
-        Program.Run("call backToMenu");
-        Program.Run("frames 1");
+        Run("call backToMenu", "frames 1");
         Assert.Equal("MenuScene", Engine.scene);
     }
 
@@ -145,10 +143,7 @@ public class JobTests
         Open("Game", "frames 1", "print");
         Assert.Equal(0.4f, Find("SoundSlider").GetComponent<Slider>().value);
         Assert.Equal(0.3f, Find("MusicSlider").GetComponent<Slider>().value);
-        Program.Run("slider SoundSlider 0.2");
-        Program.Run("slider MusicSlider 0.7");
-        Program.Run("frames 1");
-        Program.Run("call playSound");
+        Run("slider SoundSlider 0.2", "slider MusicSlider 0.7", "frames 1", "call playSound");
         Assert.Equal((0.2f, 0.7f), (RuntimeManager.volumes["vca:/SoundEffect"], RuntimeManager.volumes["vca:/Music"]));
         Assert.Equal(("0.2", "0.7"), (Find("VolumeNumber").GetComponent<Text>().text, Find("VolumeMusicNumber").GetComponent<Text>().text));
         Assert.Equal(new[] { "event:/MenuSound" }, RuntimeManager.started);
@@ -160,7 +155,7 @@ public class JobTests
         scenetooload.sceneToLoad = "NonAleatoire";
         Open("Loading", "frames 180");
         Assert.Equal("Loading", Engine.scene);
-        Program.Run("frames 70");
+        Run("frames 70");
         Assert.Equal("NonAleatoire", Engine.scene);
     }
 
@@ -169,21 +164,21 @@ public class JobTests
     {
         Open("Game", "frames 1");
         Assert.Equal(1, CountAt("GonzBleu(Clone)", "UnitSpawn0"));
-        Assert.DoesNotContain(Engine.objects, g => g.name.StartsWith("Crate") && g.name.EndsWith("(Clone)") && g.transform.position == Find("CrateSpawn0").transform.position);
+        Assert.Empty(CratesAt("CrateSpawn0"));
         var saucer = Find("Soucoupe");
         var agent = saucer.GetComponent<NavMeshAgent>();
         var first = agent.destination;
-        Program.Run("frames 58");
+        Run("frames 58");
         Assert.Equal(first, agent.destination);
-        Program.Run("frames 122");
+        Run("frames 122");
         var second = agent.destination;
-        Program.Run("frames 181");
+        Run("frames 181");
         Assert.NotEqual(first, second);
         Assert.NotEqual(second, agent.destination);
         foreach (var point in new[] { first, second, agent.destination })
             Assert.True(Math.Abs(point.x) <= 10 && Math.Abs(point.z) <= 10 && point.y == 0);
         saucer.transform.position = new Vector3(4, 1, 4);
-        Program.Run("frames 1");
+        Run("frames 1");
         Assert.Equal(new Vector3(4, 3, 4), Find("Detector").transform.position);
     }
 
@@ -192,12 +187,10 @@ public class JobTests
     {
         Open("Game", "scroll 0.1", "frames 30");
         Assert.InRange(Camera.main.fieldOfView, 55f, 59f);
-        Program.Run("mouse 0.1 0.1");
-        Program.Run("frames 1");
+        Run("mouse 0.1 0.1", "frames 1");
         Assert.Equal(new Vector3(350, 10, 0), Camera.main.transform.eulerAngles);
         Assert.False(Cursor.visible);
-        Program.Run("scroll -0.1");
-        Program.Run("frames 60");
+        Run("scroll -0.1", "frames 60");
         Assert.Equal(Vector3.zero, Camera.main.transform.localEulerAngles);
         Assert.True(Cursor.visible);
     }
@@ -207,8 +200,7 @@ public class JobTests
     {
         Open("Game", "scroll 100", "frames 300");
         Assert.InRange(Camera.main.fieldOfView, 40f, 40.01f);
-        Program.Run("scroll -100");
-        Program.Run("frames 300");
+        Run("scroll -100", "frames 300");
         Assert.InRange(Camera.main.fieldOfView, 59.99f, 60f);
     }
 
