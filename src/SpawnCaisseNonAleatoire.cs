@@ -121,6 +121,7 @@ public class SpawnCaisseNonAleatoire : MonoBehaviour {
 	public void PlayBreakCase(){
 		Caisse_Break = FMODUnity.RuntimeManager.CreateInstance(CaisseBreak);
 		Caisse_Break.start ();
+		Caisse_Break.release ();
 	}
 
 	// Update is called once per frame

@@ -94,6 +94,7 @@ public class SpawnCubeAtSpawnsPos : MonoBehaviour
     {
         Caisse_Break = RuntimeManager.CreateInstance(CaisseBreak);
         Caisse_Break.start();
+        Caisse_Break.release();
 
     }
 

@@ -39,6 +39,7 @@ public class pauseMenu : MonoBehaviour {
 	public void playSound(){
 		Menu_Sound = RuntimeManager.CreateInstance (MenuSound);
 		Menu_Sound.start ();
+		Menu_Sound.release ();
 	}
 	
 	// Update is called once per frame

@@ -44,8 +44,8 @@ public class soucoupe : MonoBehaviour
     public Vector3 GetRandomLocation()
     {
         NavMeshTriangulation navMeshData = NavMesh.CalculateTriangulation();
-        // Pick the first index of floorVertex pair of first triangle
-        int vertexIndex = Random.Range(0, navMeshData.indices.Length - 3);
+        // Pick the first index of a random triangle
+        int vertexIndex = Random.Range(0, navMeshData.indices.Length / 3) * 3;
         // get the points from vertices collection in our out triangle 
         Vector3 point = Vector3.Lerp(navMeshData.vertices[navMeshData.indices[vertexIndex]], navMeshData.vertices[navMeshData.indices[vertexIndex + 1]], Random.value);
         // Select the point in second side of the triangle 

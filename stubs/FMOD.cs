@@ -11,6 +11,9 @@ namespace FMOD.Studio
         internal string path;
 
         public void start() => FMODUnity.RuntimeManager.started.Add(path);
+
+        // Nothing is held for an instance here, so there is nothing to free.
+        public void release() { }
     }
 
     public struct VCA
