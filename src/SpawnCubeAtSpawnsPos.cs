@@ -114,8 +114,8 @@ public class SpawnCubeAtSpawnsPos : MonoBehaviour
             float vel = -2f;
             ppSettings.basic.postExposure = Mathf.SmoothDamp(ppSettings.basic.postExposure, -0.6f, ref vel, 4);
             PPB.profile.colorGrading.settings = ppSettings;
-            float vell = -5f;
-            ppSettings.basic.temperature = Mathf.SmoothDamp(ppSettings.basic.temperature, -60f, ref vell, 4);
+            float vel2 = -5f;
+            ppSettings.basic.temperature = Mathf.SmoothDamp(ppSettings.basic.temperature, -60f, ref vel2, 4);
             PPB.profile.colorGrading.settings = ppSettings;
         }
         else
@@ -168,8 +168,7 @@ public class SpawnCubeAtSpawnsPos : MonoBehaviour
         {
             // Crates_Unit and Unit_CurrentlySpawn must hold at least as many entries as
             // Spawns_Units, or indexing throws.
-            GameObject unitPrefab = Crates_Unit[i];
-            GameObject unitInstance = Instantiate(unitPrefab, Spawns_Units[i].transform.position, Spawns_Units[i].transform.rotation);
+            GameObject unitInstance = Instantiate(Crates_Unit[i], Spawns_Units[i].transform.position, Spawns_Units[i].transform.rotation);
             Unit_CurrentlySpawn[i] = unitInstance;
         }
 
