@@ -59,15 +59,15 @@ public class SpawnCaisseNonAleatoire : MonoBehaviour {
 		
 		// The settings are copied out, edited and written back to the profile; changing only the
 		// copy would not reach the camera.
-		PostProcessingBehaviour ppBehaviout = Camera.main.GetComponent<PostProcessingBehaviour>();
-		var ppSettings = ppBehaviout.profile.colorGrading.settings;  
+		PostProcessingBehaviour ppBehaviour = Camera.main.GetComponent<PostProcessingBehaviour>();
+		var ppSettings = ppBehaviour.profile.colorGrading.settings;  
 		// These day values, exposure 0.6 and temperature 0, are the targets the fade in Update
 		// returns to.
 		ppSettings.basic.postExposure = 0.6f;
-        ppBehaviout.profile.colorGrading.settings = ppSettings;
+        ppBehaviour.profile.colorGrading.settings = ppSettings;
 
 		ppSettings.basic.temperature = 0;
-        ppBehaviout.profile.colorGrading.settings = ppSettings;
+        ppBehaviour.profile.colorGrading.settings = ppSettings;
 
 
 
@@ -128,46 +128,46 @@ public class SpawnCaisseNonAleatoire : MonoBehaviour {
 	void Update () {
 
 		if (fadeforNight) {
-			PostProcessingBehaviour ppBehaviout = Camera.main.GetComponent<PostProcessingBehaviour>();
-			var ppSettings = ppBehaviout.profile.colorGrading.settings; 
+			PostProcessingBehaviour ppBehaviour = Camera.main.GetComponent<PostProcessingBehaviour>();
+			var ppSettings = ppBehaviour.profile.colorGrading.settings; 
 			// The velocity is a new local each frame, so damping restarts from -2 on every call
 			// and carries no speed over.
 			float velocity = -2f;
 			ppSettings.basic.postExposure = Mathf.SmoothDamp(ppSettings.basic.postExposure, -.6f, ref velocity, 4f);
-			ppBehaviout.profile.colorGrading.settings = ppSettings;
+			ppBehaviour.profile.colorGrading.settings = ppSettings;
 
 
 			float velocity2 = -5f;
 			ppSettings.basic.temperature = Mathf.SmoothDamp(ppSettings.basic.temperature, -60f, ref velocity2, 4f);
-			ppBehaviout.profile.colorGrading.settings = ppSettings;
+			ppBehaviour.profile.colorGrading.settings = ppSettings;
 		} else {
-			PostProcessingBehaviour ppBehaviout = Camera.main.GetComponent<PostProcessingBehaviour>();
-			var ppSettings = ppBehaviout.profile.colorGrading.settings; 
+			PostProcessingBehaviour ppBehaviour = Camera.main.GetComponent<PostProcessingBehaviour>();
+			var ppSettings = ppBehaviour.profile.colorGrading.settings; 
 
 
 			// Coming back from night, exposure is raised to 0.6 first; temperature is only damped
 			// back to 0 once exposure is back at 0.6.
 			if (ppSettings.basic.postExposure < 0.6f) {
-				PostProcessingBehaviour ppBehaviout2 = Camera.main.GetComponent<PostProcessingBehaviour>();
-				var ppSettings2 = ppBehaviout2.profile.colorGrading.settings; 
+				PostProcessingBehaviour ppBehaviour2 = Camera.main.GetComponent<PostProcessingBehaviour>();
+				var ppSettings2 = ppBehaviour2.profile.colorGrading.settings; 
 				float velocity2 = 2f;
 				ppSettings2.basic.postExposure = Mathf.SmoothDamp(ppSettings.basic.postExposure, 0.6f, ref velocity2, 1f);
 
-				ppBehaviout2.profile.colorGrading.settings = ppSettings2;
+				ppBehaviour2.profile.colorGrading.settings = ppSettings2;
 			}
 
 		else{
-			PostProcessingBehaviour ppBehaviout2 = Camera.main.GetComponent<PostProcessingBehaviour>();
+			PostProcessingBehaviour ppBehaviour2 = Camera.main.GetComponent<PostProcessingBehaviour>();
 
-			var ppSettings2 = ppBehaviout2.profile.colorGrading.settings; 
+			var ppSettings2 = ppBehaviour2.profile.colorGrading.settings; 
 
 			if (ppSettings2.basic.temperature <= 0f) {
-				PostProcessingBehaviour ppBehaviout3 = Camera.main.GetComponent<PostProcessingBehaviour>();
-				var ppSettings3 = ppBehaviout3.profile.colorGrading.settings; 
+				PostProcessingBehaviour ppBehaviour3 = Camera.main.GetComponent<PostProcessingBehaviour>();
+				var ppSettings3 = ppBehaviour3.profile.colorGrading.settings; 
 				float velocity2 = 10f;
 				ppSettings3.basic.temperature = Mathf.SmoothDamp(ppSettings2.basic.temperature, 0f, ref velocity2, 1f);
 
-				ppBehaviout3.profile.colorGrading.settings = ppSettings3;
+				ppBehaviour3.profile.colorGrading.settings = ppSettings3;
 			}
 		}
 		}
