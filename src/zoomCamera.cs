@@ -11,9 +11,9 @@ public class zoomCamera : MonoBehaviour
     void Start()
     {
         // Starts the target at the current field of view so the first frame does not jump.
-        distance = Camera.main.fieldOfView;
+        targetFov = Camera.main.fieldOfView;
     }
-    float distance = 60.0f;
+    float targetFov = 60.0f;
     public float sensitivitty = 50.0f;
     public float damping = 5.0f;
     public float minfov = 40f;
@@ -56,11 +56,11 @@ public class zoomCamera : MonoBehaviour
 
         // Scrolling up lowers the target fov, which zooms in; with sensitivity 50 one 0.1 notch
         // moves it by 5 degrees.
-        distance -= Input.GetAxis("Mouse ScrollWheel") * sensitivitty;
-        distance = Mathf.Clamp(distance, minfov, maxfov);
+        targetFov -= Input.GetAxis("Mouse ScrollWheel") * sensitivitty;
+        targetFov = Mathf.Clamp(targetFov, minfov, maxfov);
         // Eases toward the clamped target; with damping 5 at 60 fps about 8% of the gap closes per
         // frame.
-        Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, distance, Time.deltaTime * damping);
+        Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, targetFov, Time.deltaTime * damping);
     }
 
 }
