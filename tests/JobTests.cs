@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, then the rules that they rest on, each through the example
+// One short test a job the scripts do, then the rules that they rest on, each through the example
 // program's own scenes and commands and the engine stand-in's frame loop.
 using System;
 using System.Collections.Generic;
